@@ -1,4 +1,4 @@
-// Stand-in for the fields that Silverlight's build makes for Page.xaml's x:Name elements.
+// Stand-in for what the Silverlight build makes of Page.xaml's x:Name elements.
 using System.Windows.Controls;
 using System.Windows.Shapes;
 

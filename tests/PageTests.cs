@@ -13,7 +13,7 @@ public class PageTests
 {
     private readonly Page page = Plugin.Start();
 
-    private void Click(string content) => page.Elements.OfType<Button>().First(b => $"{b.Content}" == content).OnClick();
+    private void Click(string content) => page.Elements.OfType<Button>().First(b => Equals(b.Content, content)).OnClick();
 
     private Point[] Drawn(int index)
     {
