@@ -110,11 +110,9 @@ namespace PathAnimationTestApp
             // indeterminate state still draws.
             if (this.DrawGeometryCheckBox.IsChecked == false) return;
                                 
-            PathGeometryHelper pgh = new PathGeometryHelper();
-
             // Flattening is recomputed on each call, so every tolerance change redraws the outline
             // at the new resolution while the box is checked.
-            this.GeometryDrawing.Data = pgh.FlattenGeometry(selectedGeo, this.ToleranceSlider.Value);
+            this.GeometryDrawing.Data = new PathGeometryHelper().FlattenGeometry(selectedGeo, this.ToleranceSlider.Value);
         }
 
         private void DrawGeometryCheckBox_Unchecked(object sender, RoutedEventArgs e)
